@@ -19,9 +19,9 @@ namespace EVMETOR.ElectronicScale.Dll14
         /// <returns></returns>
         public static string Download(string iPAddr, DataRow[] items, DataTable balanceItem, bool _isInternalCode)
         {
+            Mdll.main oMain = new Mdll.main();
             try
             {
-                Mdll.main oMain = new Mdll.main();
                 string iErrMsg = null;
                 if (!oMain.SetIP(iPAddr, ref iErrMsg))
                 {
@@ -94,8 +94,7 @@ namespace EVMETOR.ElectronicScale.Dll14
                 string transferErrMsg = null;
                 if (!oMain.BeginTransferPLU(lst, ref transferErrMsg))
                 {
-                    // The connection is closed on both outcomes of the transfer, but not when an
-                    // exception is thrown.
+                    // The connection is closed on both outcomes of the transfer.
                     oMain.CloseConnect();
                     return transferErrMsg;
                 }
@@ -106,6 +105,7 @@ namespace EVMETOR.ElectronicScale.Dll14
             {//处理异常
                 // Any parse or connection failure is returned as text, so a non-empty result
                 // always means failure.
+                oMain.CloseConnect();
                 return e.Message;
             }
         }
