@@ -73,7 +73,7 @@ namespace EVMETOR.ElectronicScale.Dll14
                         {
                             // A missing or zero factor falls back to 0.1, which also keeps the
                             // divisions below from dividing by zero.
-                            price_factor = decimal.Parse(oTmp["price_factor"]?.ToString().Trim());
+                            price_factor = oTmp["price_factor"]?.ToString().Trim() == "" ? 0 : decimal.Parse(oTmp["price_factor"]?.ToString().Trim());
                             if (price_factor == 0)
                             {
                                 price_factor = 0.1M;

@@ -40,13 +40,14 @@ namespace EVMETOR.ElectronicScale.Dll14.Tests
         public void SendsEveryProductWithoutScaleItemList()
         {
             (string result, List<string> lines) = Send(Table("id,item_no,item_subno,item_name,unit_no,partno,sale_price,weighing,bartype,price_factor,vip_price",
-                "00123,A1,S1,苹果,kg,01,12.50,1,13,0,5", "000,A2,S2,鸡蛋,个,02,0.80,2,13,0.5,5", "7,A3,S3,面包,袋,03,6,计数,18,1,4"), null, false);
+                "00123,A1,S1,苹果,kg,01,12.50,1,13,0,5", "000,A2,S2,鸡蛋,个,02,0.80,2,13,0.5,5", "7,A3,S3,面包,袋,03,6,计数,18,1,4", "8,A4,S4,奶,盒,04,3,1,13,,2"), null, false);
             Assert.Equal("", result);
             Assert.Equal(new[]
             {
                 "123\t苹果\tkg\t\tA1\t01\t12.50\t50\t0\t0\t0\t13",
                 "000\t鸡蛋\t个\t\tA2\t02\t0.80\t10\t0\t1\t0\t13",
                 "7\t面包\t袋\t\tA3\t03\t6\t4\t0\t1\t0\t18",
+                "8\t奶\t盒\t\tA4\t04\t3\t20\t0\t0\t0\t13",
             }, lines);
         }
 
