@@ -13,17 +13,17 @@ namespace EVMETOR.ElectronicScale.Dll14
         /// <summary>
         /// 价格传送类
         /// </summary>
-        /// <param name="iPAddr"></param>
+        /// <param name="ipAddr"></param>
         /// <param name="items"></param>
         /// <param name="balanceItem"></param>
         /// <returns></returns>
-        public static string Download(string iPAddr, DataRow[] items, DataTable balanceItem, bool _isInternalCode)
+        public static string Download(string ipAddr, DataRow[] items, DataTable balanceItem, bool isInternalCode)
         {
             Mdll.main oMain = new Mdll.main();
             try
             {
-                string iErrMsg = null;
-                if (!oMain.SetIP(iPAddr, ref iErrMsg))
+                string ipErrMsg = null;
+                if (!oMain.SetIP(ipAddr, ref ipErrMsg))
                 {
                     return "佰伦斯LNA设置IP地址失败，请检查秤或使用秤测试工具测试正常后重新设置！";
                 }
@@ -53,7 +53,7 @@ namespace EVMETOR.ElectronicScale.Dll14
                             oTemp.spell = oTmp["item_rem"].ToString().Trim();//条码（自编码）  
                         }
                         catch { }
-                        oTemp.item_no = _isInternalCode ? oTmp["item_subno"].ToString().Trim() : oTmp["item_no"].ToString().Trim();//商品代码
+                        oTemp.item_no = isInternalCode ? oTmp["item_subno"].ToString().Trim() : oTmp["item_no"].ToString().Trim();//商品代码
                         oTemp.deptid = oTmp["partno"].ToString().Trim();//所属部类
                         oTemp.price = decimal.Parse(oTmp["sale_price"].ToString().Trim());//单价
                         // Products marked "2" or "计数" are sent as counted (1); everything else is
